@@ -2048,7 +2048,8 @@ namespace pipeline_for_miRNA_identification
             sw1.Close();
 
             Process p1 = new Process();
-            p1.StartInfo.FileName = FinalScriptPath;
+            p1.StartInfo.FileName = "cmd.exe";
+            p1.StartInfo.Arguments = "/c \"" + FinalScriptPath + "\"";
             p1.StartInfo.WorkingDirectory = folderPath;
             p1.Start();
             p1.WaitForExit();
@@ -2092,7 +2093,8 @@ namespace pipeline_for_miRNA_identification
             sw1.Close();
 
             Process p1 = new Process();
-            p1.StartInfo.FileName = FinalScriptPath;
+            p1.StartInfo.FileName = "cmd.exe";
+            p1.StartInfo.Arguments = "/c \"" + FinalScriptPath + "\"";
             p1.StartInfo.WorkingDirectory = folderPath;
             p1.Start();
             p1.WaitForExit();

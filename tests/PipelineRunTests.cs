@@ -1,0 +1,118 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace pipeline_for_miRNA_identification.Tests
+{
+    /// <summary>
+    /// One `run` of the exe on a generated 25 kb chromosome with a planted plus-strand miRNA
+    /// hairpin, its PARE reads and its miRNA and miRNA* reads.
+    /// </summary>
+    public class PipelineRun
+    {
+        public string Folder;
+        public string Result;
+        public string Output;
+        public string PlusMiRNA = "TGACAGAAGAGAGTGAGCAC";
+        public string PlusStar;
+        public int PlusSite;
+
+        public PipelineRun()
+        {
+            Random random = new Random(5);
+            Folder = TestData.NewFolder();
+            Result = Folder + "/result";
+            StringBuilder chromosome = new StringBuilder(TestData.RandomSeq(random, 5000));
+            PlusSite = chromosome.Length + 9;
+            chromosome.Append(Hairpin(random, PlusMiRNA, out PlusStar));
+            chromosome.Append(TestData.RandomSeq(random, 25000 - chromosome.Length));
+
+            StringBuilder fasta = new StringBuilder(">Chr1 generated\n");
+            for (int i = 0; i < chromosome.Length; i += 60)
+            {
+                fasta.Append(chromosome.ToString(i, Math.Min(60, chromosome.Length - i)) + "\n");
+            }
+            File.WriteAllText(Folder + "/chr1.fa", fasta.ToString());
+            File.WriteAllText(Folder + "/GSM100.txt", chromosome.ToString(PlusSite - 1, 20) + "\t50\n");
+            File.WriteAllText(Folder + "/GSM200.txt", PlusMiRNA + "\t100\n" + PlusStar + "\t20\n");
+            Output = Run();
+        }
+
+        public string Run()
+        {
+            return TestData.RunExe("run", Result, Folder + "/chr1.fa", Folder + "/GSM100.txt", Folder + "/GSM200.txt", "Arabidopsis thaliana", "3", "150", "0.6");
+        }
+
+        public string Annotation()
+        {
+            return File.ReadAllText(Result + "/temp/miRNA_annonation.txt");
+        }
+
+        /// <summary>
+        /// A 33-bp stem around an 18-nt loop with the miRNA 8 bases into the 5' arm. Three G-C pairs
+        /// under the miRNA become G-U, so the other strand does not hold the miRNA too. The miRNA*
+        /// pairs with it with 2-nt 3' overhangs.
+        /// </summary>
+        static string Hairpin(Random random, string miRNA, out string star)
+        {
+            string arm5 = TestData.RandomSeq(random, 8) + miRNA + TestData.RandomSeq(random, 25 - miRNA.Length);
+            char[] arm3 = TestData.ReverseComplement(arm5).ToCharArray();
+            int changed = 0;
+            for (int k = 10; k < 8 + miRNA.Length - 2 && changed < 3; k++)
+            {
+                if (arm5[k] == 'G')
+                {
+                    arm3[32 - k] = 'T';
+                    changed++;
+                }
+            }
+            star = new string(arm3, 27 - miRNA.Length, miRNA.Length);
+            return arm5 + TestData.RandomSeq(random, 18) + new string(arm3);
+        }
+    }
+
+    public class PipelineRunTests : IClassFixture<PipelineRun>
+    {
+        PipelineRun run;
+
+        public PipelineRunTests(PipelineRun run)
+        {
+            this.run = run;
+        }
+
+        static string U(string seq)
+        {
+            return seq.Replace('T', 'U');
+        }
+
+        [Fact]
+        public void Run_FindsAndAnnotatesThePlantedMiRNA()
+        {
+            Assert.Contains("miRNA annotation", run.Output);
+            Assert.Matches(new Regex("^>Chr1\\(\\d+-\\d+\\)_plus_" + run.PlusSite + "\t" + U(run.PlusMiRNA) + "_100\t\\d+-\\d+\t" + U(run.PlusStar)
+                + "_20\t\\d+-\\d+\t\\d+\tath-miR156a-5p/ath-miR156b-5p\t-\r?$", RegexOptions.Multiline), run.Annotation());
+        }
+
+        [Fact]
+        public void Ago_KeepsAnEnrichedMiRNA()
+        {
+            File.WriteAllText(run.Folder + "/AGO.txt", run.PlusMiRNA + "\t300\n");
+            File.WriteAllText(run.Folder + "/control.txt", run.PlusMiRNA + "\t10\n");
+            TestData.RunExe("ago", run.Result, run.Folder + "/AGO.txt", run.Folder + "/control.txt", "2", "50");
+            string enriched = File.ReadAllText(run.Result + "/temp/miRNA_AGO_enriched.txt");
+            Assert.Contains("_plus_" + run.PlusSite + "\t" + U(run.PlusMiRNA) + "_300/10\t", enriched);
+        }
+
+        [Fact]
+        public void Run_OnAFinishedFolder_ReportsTheStepAndChangesNothing()
+        {
+            string before = run.Annotation();
+            string step = new miRNA_Find_Class(run.Result).GetAnalysisStepInform();
+            Assert.Equal(step, run.Run().Trim());
+            Assert.Equal(before, run.Annotation());
+            Assert.Equal(step, new miRNA_Find_Class(run.Result).GetAnalysisStepInform());
+        }
+    }
+}
