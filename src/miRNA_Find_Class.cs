@@ -845,10 +845,10 @@ namespace pipeline_for_miRNA_identification
         //删除生成的用于记录分析的temp文件夹
         public void ClearTempFiles()
         {
-            // Deletes the whole result folder recursively, not only temp.
-            if (Directory.Exists(ResultFoldPath) == true)
+            // Deletes the temp folder recursively; other files in the result folder stay.
+            if (Directory.Exists(tempFoldPath) == true)
             {
-                DirectoryInfo di1 = new DirectoryInfo(ResultFoldPath);
+                DirectoryInfo di1 = new DirectoryInfo(tempFoldPath);
                 di1.Delete(true);
             }
 
@@ -1723,9 +1723,9 @@ namespace pipeline_for_miRNA_identification
                     // first, and swap the CutIn labels.
                     string outline1 = Chromosome + "(" + end.ToString() + "-" + start.ToString() + ")_minus_CutIn5p_" + str;
 
-                    // The fragment is reverse-complemented before ToUpper, so lowercase bases in
-                    // the chromosome file come out as '?'.
-                    string seq1 = SeqReverse(Cut_Genome_Frangment(Chromosome_path, start, end));
+                    // The fragment is uppercased before SeqReverse, which turns lowercase bases
+                    // into '?'.
+                    string seq1 = SeqReverse(Cut_Genome_Frangment(Chromosome_path, start, end).ToUpper());
                     sw3.WriteLine(outline1);
                     sw3.WriteLine(seq1.ToUpper());
 
@@ -1738,7 +1738,7 @@ namespace pipeline_for_miRNA_identification
 
 
                     string outline2 = Chromosome + "(" + end.ToString() + "-" + start.ToString() + ")_minus_CutIn3p_" + str;
-                    string seq2 = SeqReverse(Cut_Genome_Frangment(Chromosome_path, start, end));
+                    string seq2 = SeqReverse(Cut_Genome_Frangment(Chromosome_path, start, end).ToUpper());
                     sw3.WriteLine(outline2);
                     sw3.WriteLine(seq2.ToUpper());
                 }
@@ -2660,7 +2660,7 @@ namespace pipeline_for_miRNA_identification
                         }
                         else
                         {
-                            miRNA_start = structureDic1[miRNA_end] + 1;
+                            miRNAstar_start1 = structureDic1[miRNA_end] + 1;
                         }
                     }
                     else
@@ -3443,8 +3443,8 @@ namespace pipeline_for_miRNA_identification
 
                     string miRNAstar = FindmiRNAstar(premiRNA, SecondStru, miRNA);
 
-                    // The partner range is skipped when its start is negative. On plus, a negative
-                    // end ("--") is skipped too.
+                    // The partner range is skipped when its start is negative, and when its end
+                    // is negative ("--").
                     if (miRNAstar[0] != '-' && miRNAstar.Contains("--") == false)
                     {
                         int miRNAstarStart = int.Parse(miRNAstar.Split('-')[0]);
@@ -3519,7 +3519,7 @@ namespace pipeline_for_miRNA_identification
 
                     search_premiRNA_SecondStru(id, "minus", ref premiRNA, ref SecondStru);
                     string miRNAstar = FindmiRNAstar(premiRNA, SecondStru, miRNA);
-                    if (miRNAstar[0] != '-' && miRNAstar.Contains("--") == true)
+                    if (miRNAstar[0] != '-' && miRNAstar.Contains("--") == false)
                     {
                         int miRNAstarStart = int.Parse(miRNAstar.Split('-')[0]);
                         int miRNAstarEnd = int.Parse(miRNAstar.Split('-')[1]);

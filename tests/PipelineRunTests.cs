@@ -7,8 +7,9 @@ using Xunit;
 namespace pipeline_for_miRNA_identification.Tests
 {
     /// <summary>
-    /// One `run` of the exe on a generated 25 kb chromosome with a planted plus-strand miRNA
-    /// hairpin, its PARE reads and its miRNA and miRNA* reads.
+    /// One `run` of the exe on a generated 25 kb chromosome with a planted miRNA hairpin on each
+    /// strand, their PARE reads and their miRNA and miRNA* reads. The stretch around the minus
+    /// hairpin is soft-masked (lowercase).
     /// </summary>
     public class PipelineRun
     {
@@ -18,6 +19,9 @@ namespace pipeline_for_miRNA_identification.Tests
         public string PlusMiRNA = "TGACAGAAGAGAGTGAGCAC";
         public string PlusStar;
         public int PlusSite;
+        public string MinusMiRNA = "TCGGACCAGGCTTCATTCCCC";
+        public string MinusStar;
+        public int MinusSite;
 
         public PipelineRun()
         {
@@ -27,22 +31,29 @@ namespace pipeline_for_miRNA_identification.Tests
             StringBuilder chromosome = new StringBuilder(TestData.RandomSeq(random, 5000));
             PlusSite = chromosome.Length + 9;
             chromosome.Append(Hairpin(random, PlusMiRNA, out PlusStar));
+            chromosome.Append(TestData.RandomSeq(random, 15000 - chromosome.Length));
+            string minus = Hairpin(random, MinusMiRNA, out MinusStar);
+            chromosome.Append(TestData.ReverseComplement(minus));
+            // The minus strand's 5' end of the miRNA lies at chromosome.Length - 8; the code counts
+            // minus cut sites one past it.
+            MinusSite = chromosome.Length - 7;
             chromosome.Append(TestData.RandomSeq(random, 25000 - chromosome.Length));
+            string masked = chromosome.ToString(0, 14800) + chromosome.ToString(14800, 500).ToLower() + chromosome.ToString(15300, 9700);
 
             StringBuilder fasta = new StringBuilder(">Chr1 generated\n");
-            for (int i = 0; i < chromosome.Length; i += 60)
+            for (int i = 0; i < masked.Length; i += 60)
             {
-                fasta.Append(chromosome.ToString(i, Math.Min(60, chromosome.Length - i)) + "\n");
+                fasta.Append(masked.Substring(i, Math.Min(60, masked.Length - i)) + "\n");
             }
             File.WriteAllText(Folder + "/chr1.fa", fasta.ToString());
-            File.WriteAllText(Folder + "/GSM100.txt", chromosome.ToString(PlusSite - 1, 20) + "\t50\n");
-            File.WriteAllText(Folder + "/GSM200.txt", PlusMiRNA + "\t100\n" + PlusStar + "\t20\n");
-            Output = Run();
+            File.WriteAllText(Folder + "/GSM100.txt", chromosome.ToString(PlusSite - 1, 20) + "\t50\n" + MinusMiRNA.Substring(0, 20) + "\t40\n");
+            File.WriteAllText(Folder + "/GSM200.txt", PlusMiRNA + "\t100\n" + PlusStar + "\t20\n" + MinusMiRNA + "\t80\n" + MinusStar + "\t15\n");
+            Output = Run(Result);
         }
 
-        public string Run()
+        public string Run(string result)
         {
-            return TestData.RunExe("run", Result, Folder + "/chr1.fa", Folder + "/GSM100.txt", Folder + "/GSM200.txt", "Arabidopsis thaliana", "3", "150", "0.6");
+            return TestData.RunExe("run", result, Folder + "/chr1.fa", Folder + "/GSM100.txt", Folder + "/GSM200.txt", "Arabidopsis thaliana", "3", "150", "0.6");
         }
 
         public string Annotation()
@@ -88,11 +99,16 @@ namespace pipeline_for_miRNA_identification.Tests
         }
 
         [Fact]
-        public void Run_FindsAndAnnotatesThePlantedMiRNA()
+        public void Run_FindsAndAnnotatesThePlantedMiRNAs()
         {
             Assert.Contains("miRNA annotation", run.Output);
-            Assert.Matches(new Regex("^>Chr1\\(\\d+-\\d+\\)_plus_" + run.PlusSite + "\t" + U(run.PlusMiRNA) + "_100\t\\d+-\\d+\t" + U(run.PlusStar)
-                + "_20\t\\d+-\\d+\t\\d+\tath-miR156a-5p/ath-miR156b-5p\t-\r?$", RegexOptions.Multiline), run.Annotation());
+            Assert.Matches(Record("plus", run.PlusSite, run.PlusMiRNA + "_100", run.PlusStar + "_20", "ath-miR156a-5p/ath-miR156b-5p"), run.Annotation());
+            Assert.Matches(Record("minus", run.MinusSite, run.MinusMiRNA + "_80", run.MinusStar + "_15", "ath-miR166a-3p"), run.Annotation());
+        }
+
+        static Regex Record(string strand, int site, string miRNA, string star, string annotation)
+        {
+            return new Regex("^>Chr1\\(\\d+-\\d+\\)_" + strand + "_" + site + "\t" + U(miRNA) + "\t\\d+-\\d+\t" + U(star) + "\t\\d+-\\d+\t\\d+\t" + annotation + "\t-\r?$", RegexOptions.Multiline);
         }
 
         [Fact]
@@ -110,9 +126,21 @@ namespace pipeline_for_miRNA_identification.Tests
         {
             string before = run.Annotation();
             string step = new miRNA_Find_Class(run.Result).GetAnalysisStepInform();
-            Assert.Equal(step, run.Run().Trim());
+            Assert.Equal(step, run.Run(run.Result).Trim());
             Assert.Equal(before, run.Annotation());
             Assert.Equal(step, new miRNA_Find_Class(run.Result).GetAnalysisStepInform());
+        }
+
+        [Fact]
+        public void Clear_DeletesTempAndKeepsTheUsersFiles()
+        {
+            string result = run.Folder + "/cleared";
+            run.Run(result);
+            File.WriteAllText(result + "/notes.txt", "kept");
+            TestData.RunExe("clear", result);
+            Assert.False(Directory.Exists(result + "/temp"));
+            Assert.Equal("kept", File.ReadAllText(result + "/notes.txt"));
+            Assert.Equal("New Project!", new miRNA_Find_Class(result).GetAnalysisStepInform());
         }
     }
 }

@@ -40,5 +40,21 @@ namespace pipeline_for_miRNA_identification.Tests
             Assert.DoesNotContain("11", found);
             Assert.DoesNotContain("301", found);
         }
+
+        [Fact]
+        public void miRNAduplex_Position_analysis_GivesThePartnerOfASliceEndingOneAfterItsLastPair()
+        {
+            string folder = TestData.NewFolder();
+            Directory.CreateDirectory(folder + "/temp");
+            string structure = "((((((((((((((((((.(.........)))))))))))))))))))..........";
+            string sequence = TestData.RandomSeq(new Random(4), structure.Length);
+            // Cut index 18 makes slice B the first 21 bases, whose last pair is at 19.
+            File.WriteAllText(folder + "/temp/SecondStru_plus_ScreenResult.txt", ">Chr1(100-157)_CutIn5p_118\n" + sequence + "\n" + structure + "\n");
+            File.WriteAllText(folder + "/temp/SecondStru_minus_ScreenResult.txt", "");
+
+            new miRNA_Find_Class(folder).miRNAduplex_Position_analysis();
+
+            Assert.Contains("5P-Position_B:0-20\t30-49", File.ReadAllText(folder + "/temp/miRNAduplex_Position_plus.txt"));
+        }
     }
 }
