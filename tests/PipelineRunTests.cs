@@ -7,9 +7,10 @@ using Xunit;
 namespace pipeline_for_miRNA_identification.Tests
 {
     /// <summary>
-    /// One `run` of the exe on a generated 25 kb chromosome with a planted miRNA hairpin on each
-    /// strand, their PARE reads and their miRNA and miRNA* reads. The stretch around the minus
-    /// hairpin is soft-masked (lowercase).
+    /// One `run` of the exe on a generated 25 kb chromosome with planted miRNA hairpins, their
+    /// PARE reads and their miRNA and miRNA* reads: one on each strand, the stretch around the
+    /// minus one soft-masked (lowercase), and one on plus whose miRNA opens the stem, so that its
+    /// miRNA* ends outside the trimmed precursor.
     /// </summary>
     public class PipelineRun
     {
@@ -22,6 +23,9 @@ namespace pipeline_for_miRNA_identification.Tests
         public string MinusMiRNA = "TCGGACCAGGCTTCATTCCCC";
         public string MinusStar;
         public int MinusSite;
+        public string OpeningMiRNA = "TTTGGATTGAAGGGAGCTCTA";
+        public string OpeningStar;
+        public int OpeningSite;
 
         public PipelineRun()
         {
@@ -30,30 +34,29 @@ namespace pipeline_for_miRNA_identification.Tests
             Result = Folder + "/result";
             StringBuilder chromosome = new StringBuilder(TestData.RandomSeq(random, 5000));
             PlusSite = chromosome.Length + 9;
-            chromosome.Append(Hairpin(random, PlusMiRNA, out PlusStar));
+            chromosome.Append(Hairpin(random, PlusMiRNA, 8, out PlusStar));
             chromosome.Append(TestData.RandomSeq(random, 15000 - chromosome.Length));
-            string minus = Hairpin(random, MinusMiRNA, out MinusStar);
+            string minus = Hairpin(random, MinusMiRNA, 8, out MinusStar);
+            // The minus strand's 5' end of the miRNA lies at chromosome.Length + minus.Length - 8;
+            // the code counts minus cut sites one past it.
+            MinusSite = chromosome.Length + minus.Length - 7;
             chromosome.Append(TestData.ReverseComplement(minus));
-            // The minus strand's 5' end of the miRNA lies at chromosome.Length - 8; the code counts
-            // minus cut sites one past it.
-            MinusSite = chromosome.Length - 7;
+            // Unpaired A's lead into the stem that the miRNA opens; its flank has no T to pair them.
+            chromosome.Append(TestData.RandomSeq(random, 20995 - chromosome.Length) + "AAAAA");
+            OpeningSite = chromosome.Length + 1;
+            chromosome.Append(Hairpin(random, OpeningMiRNA, 0, out OpeningStar));
             chromosome.Append(TestData.RandomSeq(random, 25000 - chromosome.Length));
             string masked = chromosome.ToString(0, 14800) + chromosome.ToString(14800, 500).ToLower() + chromosome.ToString(15300, 9700);
 
-            StringBuilder fasta = new StringBuilder(">Chr1 generated\n");
-            for (int i = 0; i < masked.Length; i += 60)
-            {
-                fasta.Append(masked.Substring(i, Math.Min(60, masked.Length - i)) + "\n");
-            }
-            File.WriteAllText(Folder + "/chr1.fa", fasta.ToString());
-            File.WriteAllText(Folder + "/GSM100.txt", chromosome.ToString(PlusSite - 1, 20) + "\t50\n" + MinusMiRNA.Substring(0, 20) + "\t40\n");
-            File.WriteAllText(Folder + "/GSM200.txt", PlusMiRNA + "\t100\n" + PlusStar + "\t20\n" + MinusMiRNA + "\t80\n" + MinusStar + "\t15\n");
+            TestData.WriteFasta(Folder + "/chr.fa", masked);
+            File.WriteAllText(Folder + "/GSM100.txt", PlusMiRNA + "\t50\n" + MinusMiRNA.Substring(0, 20) + "\t40\n" + OpeningMiRNA.Substring(0, 20) + "\t30\n");
+            File.WriteAllText(Folder + "/GSM200.txt", PlusMiRNA + "\t100\n" + PlusStar + "\t20\n" + MinusMiRNA + "\t80\n" + MinusStar + "\t15\n" + OpeningMiRNA + "\t60\n" + OpeningStar + "\t12\n");
             Output = Run(Result);
         }
 
         public string Run(string result)
         {
-            return TestData.RunExe("run", result, Folder + "/chr1.fa", Folder + "/GSM100.txt", Folder + "/GSM200.txt", "Arabidopsis thaliana", "3", "150", "0.6");
+            return TestData.RunExe("run", result, Folder + "/chr.fa", Folder + "/GSM100.txt", Folder + "/GSM200.txt", "Arabidopsis thaliana", "3", "150", "0.6");
         }
 
         public string Annotation()
@@ -62,16 +65,16 @@ namespace pipeline_for_miRNA_identification.Tests
         }
 
         /// <summary>
-        /// A 33-bp stem around an 18-nt loop with the miRNA 8 bases into the 5' arm. Three G-C pairs
-        /// under the miRNA become G-U, so the other strand does not hold the miRNA too. The miRNA*
-        /// pairs with it with 2-nt 3' overhangs.
+        /// A 33-bp stem around an 18-nt loop with the miRNA lead bases into the 5' arm, and 10
+        /// bases after it. Three G-C pairs under the miRNA become G-U, so the other strand does not
+        /// hold the miRNA too. The miRNA* pairs with it with 2-nt 3' overhangs.
         /// </summary>
-        static string Hairpin(Random random, string miRNA, out string star)
+        static string Hairpin(Random random, string miRNA, int lead, out string star)
         {
-            string arm5 = TestData.RandomSeq(random, 8) + miRNA + TestData.RandomSeq(random, 25 - miRNA.Length);
+            string arm5 = TestData.RandomSeq(random, lead) + miRNA + TestData.RandomSeq(random, 33 - lead - miRNA.Length);
             char[] arm3 = TestData.ReverseComplement(arm5).ToCharArray();
             int changed = 0;
-            for (int k = 10; k < 8 + miRNA.Length - 2 && changed < 3; k++)
+            for (int k = lead + 2; k < lead + miRNA.Length - 2 && changed < 3; k++)
             {
                 if (arm5[k] == 'G')
                 {
@@ -79,8 +82,11 @@ namespace pipeline_for_miRNA_identification.Tests
                     changed++;
                 }
             }
-            star = new string(arm3, 27 - miRNA.Length, miRNA.Length);
-            return arm5 + TestData.RandomSeq(random, 18) + new string(arm3);
+            string hairpin = arm5 + TestData.RandomSeq(random, 18) + new string(arm3) + TestData.RandomSeq(random, 10).Replace('T', 'C');
+            // arm5[k] pairs with hairpin[83 - k]; the star runs from the partner of the miRNA's
+            // third-last base to 2 past the partner of its first.
+            star = hairpin.Substring(83 - (lead + miRNA.Length - 3), miRNA.Length);
+            return hairpin;
         }
     }
 
@@ -108,7 +114,15 @@ namespace pipeline_for_miRNA_identification.Tests
 
         static Regex Record(string strand, int site, string miRNA, string star, string annotation)
         {
-            return new Regex("^>Chr1\\(\\d+-\\d+\\)_" + strand + "_" + site + "\t" + U(miRNA) + "\t\\d+-\\d+\t" + U(star) + "\t\\d+-\\d+\t\\d+\t" + annotation + "\t-\r?$", RegexOptions.Multiline);
+            return new Regex("^>Chr\\(\\d+-\\d+\\)_" + strand + "_" + site + "\t" + U(miRNA) + "\t\\d+-\\d+\t" + U(star) + "\t\\d+-\\d+\t\\d+\t" + annotation + "\t-\r?$", RegexOptions.Multiline);
+        }
+
+        [Fact]
+        public void Annotation_LeavesOutARecordWhosePrecursorLacksTheStar()
+        {
+            string combined = File.ReadAllText(run.Result + "/temp/miRNA_combineResult.txt");
+            Assert.Contains("_plus_" + run.OpeningSite + "\t" + U(run.OpeningMiRNA) + "_60\t", combined);
+            Assert.DoesNotContain("_plus_" + run.OpeningSite + "\t", run.Annotation());
         }
 
         [Fact]

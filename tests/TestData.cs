@@ -27,6 +27,20 @@ namespace pipeline_for_miRNA_identification.Tests
             return sb.ToString();
         }
 
+        /// <summary>
+        /// Writes a one-record FASTA file named Chr with 60 bases a line and returns its path.
+        /// </summary>
+        public static string WriteFasta(string path, string sequence)
+        {
+            StringBuilder fasta = new StringBuilder(">Chr generated\n");
+            for (int i = 0; i < sequence.Length; i += 60)
+            {
+                fasta.Append(sequence.Substring(i, Math.Min(60, sequence.Length - i)) + "\n");
+            }
+            File.WriteAllText(path, fasta.ToString());
+            return path;
+        }
+
         public static string ReverseComplement(string seq)
         {
             return new miRNA_Find_Class("").SeqReverse(seq);
