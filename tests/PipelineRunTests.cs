@@ -99,10 +99,6 @@ namespace pipeline_for_miRNA_identification.Tests
             this.run = run;
         }
 
-        static string U(string seq)
-        {
-            return seq.Replace('T', 'U');
-        }
 
         [Fact]
         public void Run_FindsAndAnnotatesThePlantedMiRNAs()
@@ -114,14 +110,14 @@ namespace pipeline_for_miRNA_identification.Tests
 
         static Regex Record(string strand, int site, string miRNA, string star, string annotation)
         {
-            return new Regex("^>Chr\\(\\d+-\\d+\\)_" + strand + "_" + site + "\t" + U(miRNA) + "\t\\d+-\\d+\t" + U(star) + "\t\\d+-\\d+\t\\d+\t" + annotation + "\t-\r?$", RegexOptions.Multiline);
+            return new Regex("^>Chr\\(\\d+-\\d+\\)_" + strand + "_" + site + "\t" + TestData.U(miRNA) + "\t\\d+-\\d+\t" + TestData.U(star) + "\t\\d+-\\d+\t\\d+\t" + annotation + "\t-\r?$", RegexOptions.Multiline);
         }
 
         [Fact]
         public void Annotation_LeavesOutARecordWhosePrecursorLacksTheStar()
         {
             string combined = File.ReadAllText(run.Result + "/temp/miRNA_combineResult.txt");
-            Assert.Contains("_plus_" + run.OpeningSite + "\t" + U(run.OpeningMiRNA) + "_60\t", combined);
+            Assert.Contains("_plus_" + run.OpeningSite + "\t" + TestData.U(run.OpeningMiRNA) + "_60\t", combined);
             Assert.DoesNotContain("_plus_" + run.OpeningSite + "\t", run.Annotation());
         }
 
@@ -132,7 +128,7 @@ namespace pipeline_for_miRNA_identification.Tests
             File.WriteAllText(run.Folder + "/control.txt", run.PlusMiRNA + "\t10\n");
             TestData.RunExe("ago", run.Result, run.Folder + "/AGO.txt", run.Folder + "/control.txt", "2", "50");
             string enriched = File.ReadAllText(run.Result + "/temp/miRNA_AGO_enriched.txt");
-            Assert.Contains("_plus_" + run.PlusSite + "\t" + U(run.PlusMiRNA) + "_300/10\t", enriched);
+            Assert.Contains("_plus_" + run.PlusSite + "\t" + TestData.U(run.PlusMiRNA) + "_300/10\t", enriched);
         }
 
         [Fact]

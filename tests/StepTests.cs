@@ -236,17 +236,13 @@ namespace pipeline_for_miRNA_identification.Tests
             new miRNA_Find_Class(folder).Shorten_premiRNA();
 
             Assert.Equal(new[] { "title",
-                ">Chr(1005-1084)_plus_CutIn5p_1010\t" + U(plus.Substring(10, 21)) + "_100\t6-26\t" + U(plus.Substring(58, 21)) + "_20\t54-74\t6",
-                U(plus.Substring(5, 80)), Stem36.Substring(5, 80), "     " + new string('-', 21), "",
-                ">Chr(2093-2016)_minus_CutIn5p_2070\t" + U(minus.Substring(58, 21)) + "_90\t53-73\t" + U(minus.Substring(10, 21)) + "_10\t5-25\t5",
-                U(minus.Substring(6, 78)), Stem36.Substring(6, 78), new string(' ', 52) + new string('-', 21), "" },
+                ">Chr(1005-1084)_plus_CutIn5p_1010\t" + TestData.U(plus.Substring(10, 21)) + "_100\t6-26\t" + TestData.U(plus.Substring(58, 21)) + "_20\t54-74\t6",
+                TestData.U(plus.Substring(5, 80)), Stem36.Substring(5, 80), "     " + new string('-', 21), "",
+                ">Chr(2093-2016)_minus_CutIn5p_2070\t" + TestData.U(minus.Substring(58, 21)) + "_90\t53-73\t" + TestData.U(minus.Substring(10, 21)) + "_10\t5-25\t5",
+                TestData.U(minus.Substring(6, 78)), Stem36.Substring(6, 78), new string(' ', 52) + new string('-', 21), "" },
                 Read(folder, "miRNA_FindResult.txt"));
         }
 
-        static string U(string seq)
-        {
-            return seq.Replace('T', 'U');
-        }
 
         [Fact]
         public void CombineSamilarPremiRNA_FoldsRecordsOfOnePrecursor()

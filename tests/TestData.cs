@@ -41,6 +41,11 @@ namespace pipeline_for_miRNA_identification.Tests
             return path;
         }
 
+        public static string U(string seq)
+        {
+            return seq.Replace('T', 'U');
+        }
+
         public static string ReverseComplement(string seq)
         {
             return new miRNA_Find_Class("").SeqReverse(seq);
