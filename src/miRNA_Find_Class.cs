@@ -941,7 +941,8 @@ namespace pipeline_for_miRNA_identification
 
                 count1++;
                 // Pairs segments in enumeration order (1st with 2nd, 3rd with 4th). Only those
-                // junctions get a 1000-base window, and an unpaired last segment adds none.
+                // junctions get a 1000-base window, and an unpaired last segment, which may be
+                // shorter than 500 bases, adds none.
                 if (count1 % 2 == 1)
                 {
                     int end = int.Parse(key1.Split('-')[1]);
@@ -949,11 +950,17 @@ namespace pipeline_for_miRNA_identification
                     // For a segment ending at 10000 the window key is Chr_9501-10500. Its value is
                     // the last 500 bases of this segment plus the first 500 of the next.
                     Gap_key = key1.Substring(0, loc1) + "_" + (end - 500 + 1).ToString() + "-" + (end + 500).ToString();
-                    Gap_value = kvp1.Value.Substring(kvp1.Value.Length - 500);
+                    Gap_value = kvp1.Value.Substring(Math.Max(0, kvp1.Value.Length - 500));
                 }
                 else
                 {
-                    Gap_value = Gap_value + kvp1.Value.Substring(0, 500);
+                    // A tail shorter than 500 bases shortens the window, which then ends where
+                    // the tail ends.
+                    Gap_value = Gap_value + kvp1.Value.Substring(0, Math.Min(500, kvp1.Value.Length));
+                    if (kvp1.Value.Length < 500)
+                    {
+                        Gap_key = Gap_key.Substring(0, Gap_key.LastIndexOf('-') + 1) + key1.Split('-')[1];
+                    }
                     Gap1000_plus.Add(Gap_key, Gap_value);
                     Gap1000_minus.Add(Gap_key + "_RC", SeqReverse(Gap_value));
                     Gap_key = string.Empty;

@@ -56,6 +56,25 @@ namespace pipeline_for_miRNA_identification.Tests
         }
 
         [Fact]
+        public void Chromosome_split_ShortTailEndsOrAddsNoJunctionWindow()
+        {
+            // A 300-base tail paired with the segment before it: the window ends with the tail.
+            string folder = NewResult();
+            string chromosome = TestData.RandomSeq(new Random(1), 10300);
+            miRNA_Find_Class find1 = new miRNA_Find_Class(folder);
+            find1.Chromosome_split(TestData.WriteFasta(folder + "/chr.fa", chromosome));
+            Assert.Equal(chromosome.Substring(9500), find1.Gap1000_plus["Chr_9501-10300"]);
+            Assert.Equal(TestData.ReverseComplement(chromosome.Substring(9500)), find1.Gap1000_minus["Chr_9501-10300_RC"]);
+
+            // A 300-base unpaired tail adds no window.
+            folder = NewResult();
+            find1 = new miRNA_Find_Class(folder);
+            find1.Chromosome_split(TestData.WriteFasta(folder + "/chr.fa", TestData.RandomSeq(new Random(1), 20300)));
+            Assert.Equal(new[] { "Chr_1-10000", "Chr_10001-20000", "Chr_20001-20300" }, find1.Genome_dic_plus.Keys);
+            Assert.Equal(new[] { "Chr_9501-10500" }, find1.Gap1000_plus.Keys);
+        }
+
+        [Fact]
         public void PARE_Analysis_More_MatchesEveryFileOfTheFolderWithItsDatasetId()
         {
             string folder = NewResult();
