@@ -247,7 +247,7 @@ namespace pipeline_for_miRNA_identification
                             }
                             if (flag == false)
                             {
-                                miRNA_db[sequenceNew]=(string)miRNA_db[sequenceNew]+"/"+record;
+                                miRNA_db[sequenceNew]=miRNA_db[sequenceNew]+"/"+record;
                             }
 				        }
 				        else
@@ -311,14 +311,14 @@ namespace pipeline_for_miRNA_identification
         //miRNA4 合并相似的premiRNA/miRNA/isomiRNA
         #region
 
+        /// <summary>
+        /// One record of miRNA_FindResult. AbsoluteCutSites and RelativeCutSites are parallel
+        /// lists, so entry k of one belongs with entry k of the other; every merge below adds
+        /// or replaces both at the same index. The count fields hold "SEQUENCE_count" and the
+        /// location fields hold "start-end".
+        /// </summary>
         private class PremiRNA_inform
         {
-            /// <summary>
-            /// One record of miRNA_FindResult. AbsoluteCutSites and RelativeCutSites are parallel
-            /// lists, so entry k of one belongs with entry k of the other; every merge below adds
-            /// or replaces both at the same index. The count fields hold "SEQUENCE_count" and the
-            /// location fields hold "start-end".
-            /// </summary>
             public string PremiRNA_id = string.Empty;
 
             public List<string> AbsoluteCutSites = new List<string>();
@@ -356,23 +356,22 @@ namespace pipeline_for_miRNA_identification
                 string line1 = sr1.ReadLine();
                 if(line1.Contains(">"))
                 {
-                    string line11 = line1;
                     string line2 = sr1.ReadLine();
                     string line3 = sr1.ReadLine();
                     string line4 = sr1.ReadLine();
 
                     PremiRNA_inform premiRNA_inform_1 = new PremiRNA_inform();
-                    premiRNA_inform_1.PremiRNA_id = line11.Split('\t')[0];
-                    premiRNA_inform_1.miRNA_count = line11.Split('\t')[1];
-                    premiRNA_inform_1.miRNA_Location = line11.Split('\t')[2];
-                    premiRNA_inform_1.miRNAstar_count = line11.Split('\t')[3];
-                    premiRNA_inform_1.miRNAstar_Location = line11.Split('\t')[4];
-                    premiRNA_inform_1.RelativeCutSites.Add(line11.Split('\t')[5]);
+                    premiRNA_inform_1.PremiRNA_id = line1.Split('\t')[0];
+                    premiRNA_inform_1.miRNA_count = line1.Split('\t')[1];
+                    premiRNA_inform_1.miRNA_Location = line1.Split('\t')[2];
+                    premiRNA_inform_1.miRNAstar_count = line1.Split('\t')[3];
+                    premiRNA_inform_1.miRNAstar_Location = line1.Split('\t')[4];
+                    premiRNA_inform_1.RelativeCutSites.Add(line1.Split('\t')[5]);
                     // Lines written by Shorten_premiRNA have six fields, so annonation stays empty
                     // unless a seventh field is present.
-                    if (line11.Split('\t').Length == 7)
+                    if (line1.Split('\t').Length == 7)
                     {
-                        premiRNA_inform_1.annonation = line11.Split('\t')[6];
+                        premiRNA_inform_1.annonation = line1.Split('\t')[6];
                     }
                     else
                     {
@@ -767,9 +766,8 @@ namespace pipeline_for_miRNA_identification
             // piece.
             StreamWriter sw1 = new StreamWriter(miRNA_combineResult_path);
             
-            foreach (PremiRNA_inform premiRNA_inform_1 in premiRNA_List3)
+            foreach (PremiRNA_inform inform in premiRNA_List3)
             {
-                PremiRNA_inform inform = premiRNA_inform_1;
                 string absolute = string.Empty;
                 string relative = string.Empty;
                 foreach (string str in inform.AbsoluteCutSites)
