@@ -1018,8 +1018,7 @@ namespace pipeline_for_miRNA_identification
                 }
             }
             Array.Reverse(output1);
-            string output2 = new string(output1);
-            return output2;
+            return new string(output1);
         }
 
 
@@ -1136,8 +1135,7 @@ namespace pipeline_for_miRNA_identification
                 StreamWriter sw1 = new StreamWriter(PARE_Result_Folder + "\\" + record_id + ".txt");
                 sw1.WriteLine("Target_mRNA_id\tPARE_seq\tPARE_Seq_count\tPARE_Seq_5'\tTarget_mRNA_length\tGSM");
 
-                string folderPath=PARE_Data_Folder;
-                DirectoryInfo di1 = new DirectoryInfo(folderPath);
+                DirectoryInfo di1 = new DirectoryInfo(PARE_Data_Folder);
                 // Same as PARE_Analysis, but every file in the folder is matched into the one
                 // result file per record, each with its own dataset id.
                 foreach (FileInfo fi1 in di1.GetFiles())
@@ -1197,8 +1195,7 @@ namespace pipeline_for_miRNA_identification
         public Dictionary<string, string> PARE_CutSite_Prediction(string PARE_Result_Folder, double Singnal_to_Noise_ratio)
         {
             List<string> gsmNameList = new List<string>();
-            string folderPath1 = PARE_Result_Folder;
-            DirectoryInfo di1 = new DirectoryInfo(folderPath1);
+            DirectoryInfo di1 = new DirectoryInfo(PARE_Result_Folder);
             // First pass over all files collects every dataset id in column 5, so each file below
             // starts with a list for every dataset, even one with no rows in that file.
             foreach (FileInfo fil1 in di1.GetFiles())
@@ -1221,8 +1218,7 @@ namespace pipeline_for_miRNA_identification
 
 
 
-            string folderPath = PARE_Result_Folder;
-            DirectoryInfo di2 = new DirectoryInfo(folderPath);
+            DirectoryInfo di2 = new DirectoryInfo(PARE_Result_Folder);
 
             Dictionary<string, string> cutsiteDic = new Dictionary<string, string>();
 
@@ -1236,9 +1232,7 @@ namespace pipeline_for_miRNA_identification
                 //gsm存入字典
                 foreach (string gsmName1 in gsmNameList)
                 {
-                    string kkey1 = gsmName1;
-                    List<HTS_Infor> value1 = new List<HTS_Infor>();
-                    gsmSequenceDic.Add(kkey1, value1);
+                    gsmSequenceDic.Add(gsmName1, new List<HTS_Infor>());
                 }
 
 
@@ -1329,16 +1323,14 @@ namespace pipeline_for_miRNA_identification
                             bool flag1 = false;
                             foreach (KeyValuePair<string, List<HTS_Infor>> kvp2 in gsmSequenceDic)
                             {
-                                KeyValuePair<string, List<HTS_Infor>> kvp3 = kvp2;
-                                List<HTS_Infor> inform1 = kvp3.Value;
+                                List<HTS_Infor> inform1 = kvp2.Value;
                                 if (inform1.Count > 0)
                                 {
                                     Dictionary<string, double> countSum = new Dictionary<string, double>();
                                     Dictionary<string, double> CountSumBeyondTrue = new Dictionary<string, double>();
                                     int mRNA_Length = 0;
-                                    foreach (HTS_Infor infor1 in inform1)
+                                    foreach (HTS_Infor inform2 in inform1)
                                     {
-                                        HTS_Infor inform2 = infor1;
                                         mRNA_Length = inform2.mRNA_Length;
                                         if (countSum.ContainsKey(inform2.Cutsite))
                                         {
@@ -1368,10 +1360,8 @@ namespace pipeline_for_miRNA_identification
                                         int LocRange_High = mRNA_Length;
 
                                         double TrueCount = 0;
-                                        double TrueLocNums = 0;
 
                                         double BeyondCount = 0;
-                                        double BeyondLocNums = 0;
                                         double BeyondRatio = 0;
 
                                         int keyV1 = int.Parse(kvp1.Key);
@@ -1479,12 +1469,11 @@ namespace pipeline_for_miRNA_identification
                     string[] RelativeInform = kvp1.Value.Split('/');
                     foreach (string str in RelativeInform)
                     {
-                        string rel11 = str;
-                        if (rel11.Trim().Length > 0)
+                        if (str.Trim().Length > 0)
                         {
                             // Plus strand: absolute = relative + segment start - 1. For example,
                             // key "Chr1_10001-20000" with relative 250 gives 10250.
-                            long abs1 = long.Parse(rel11) + Loc_start - 1;
+                            long abs1 = long.Parse(str) + Loc_start - 1;
                             temp1.Add(abs1);
                         }
 
@@ -1494,10 +1483,9 @@ namespace pipeline_for_miRNA_identification
             }
             foreach (long Loc1 in temp1)
             {
-                long Loc2 = Loc1;
-                if (Absolute_CutSites_Plus.Contains(Loc2) == false)
+                if (Absolute_CutSites_Plus.Contains(Loc1) == false)
                 {
-                    Absolute_CutSites_Plus.Add(Loc2);
+                    Absolute_CutSites_Plus.Add(Loc1);
                 }
             }
 
@@ -1512,10 +1500,9 @@ namespace pipeline_for_miRNA_identification
                     string[] RelativeInform = kvp1.Value.Split('/');
                     foreach (string str in RelativeInform)
                     {
-                        string rel11 = str;
-                        if (rel11.Trim().Length > 0)
+                        if (str.Trim().Length > 0)
                         {
-                            long abs1 = long.Parse(rel11) + Loc_start - 1;
+                            long abs1 = long.Parse(str) + Loc_start - 1;
                             temp1.Add(abs1);
                         }
                     }
@@ -1523,10 +1510,9 @@ namespace pipeline_for_miRNA_identification
             }
             foreach (long Loc1 in temp1)
             {
-                long Loc2 = Loc1;
-                if (Absolute_CutSites_Plus.Contains(Loc2) == false)
+                if (Absolute_CutSites_Plus.Contains(Loc1) == false)
                 {
-                    Absolute_CutSites_Plus.Add(Loc2);
+                    Absolute_CutSites_Plus.Add(Loc1);
                 }
             }
 
@@ -1543,13 +1529,12 @@ namespace pipeline_for_miRNA_identification
                     string[] RelativeInform = kvp1.Value.Split('/');
                     foreach (string str in RelativeInform)
                     {
-                        string rel11 = str;
-                        if (rel11.Trim().Length > 0)
+                        if (str.Trim().Length > 0)
                         {
                             // Minus strand: absolute = segment end - relative + 2. For example,
                             // end 20000 with relative 100 gives 19902. The +2 rule in
                             // CombineSamilarPremiRNA inverts this.
-                            long abs1 = Loc_end - long.Parse(rel11) + 2;
+                            long abs1 = Loc_end - long.Parse(str) + 2;
                             temp1.Add(abs1);
                         }
                     }
@@ -1558,10 +1543,9 @@ namespace pipeline_for_miRNA_identification
             }
             foreach (long Loc1 in temp1)
             {
-                long Loc2 = Loc1;
-                if (Absolute_CutSites_Minus.Contains(Loc2) == false)
+                if (Absolute_CutSites_Minus.Contains(Loc1) == false)
                 {
-                    Absolute_CutSites_Minus.Add(Loc2);
+                    Absolute_CutSites_Minus.Add(Loc1);
                 }
             }
 
@@ -1576,10 +1560,9 @@ namespace pipeline_for_miRNA_identification
                     string[] RelativeInform = kvp1.Value.Split('/');
                     foreach (string str in RelativeInform)
                     {
-                        string rel11 = str;
-                        if (rel11.Trim().Length > 0)
+                        if (str.Trim().Length > 0)
                         {
-                            long abs1 = Loc_end - long.Parse(rel11) + 2;
+                            long abs1 = Loc_end - long.Parse(str) + 2;
                             temp1.Add(abs1);
                         }
                     }
@@ -1587,10 +1570,9 @@ namespace pipeline_for_miRNA_identification
             }
             foreach (long Loc1 in temp1)
             {
-                long Loc2 = Loc1;
-                if (Absolute_CutSites_Minus.Contains(Loc2) == false)
+                if (Absolute_CutSites_Minus.Contains(Loc1) == false)
                 {
-                    Absolute_CutSites_Minus.Add(Loc2);
+                    Absolute_CutSites_Minus.Add(Loc1);
                 }
             }
 
@@ -1605,27 +1587,25 @@ namespace pipeline_for_miRNA_identification
             string outMinus = string.Empty;
             foreach (long loc1 in Absolute_CutSites_Plus)
             {
-                long loc2 = loc1;
                 if (outPlus.Length == 0)
                 {
-                    outPlus = loc2.ToString();
+                    outPlus = loc1.ToString();
                 }
                 else
                 {
-                    outPlus = outPlus + "/" + loc2.ToString();
+                    outPlus = outPlus + "/" + loc1.ToString();
                 }
             }
 
             foreach (long loc1 in Absolute_CutSites_Minus)
             {
-                long loc2 = loc1;
                 if (outMinus.Length == 0)
                 {
-                    outMinus = loc2.ToString();
+                    outMinus = loc1.ToString();
                 }
                 else
                 {
-                    outMinus = outMinus + "/" + loc2.ToString();
+                    outMinus = outMinus + "/" + loc1.ToString();
                 }
             }
 
