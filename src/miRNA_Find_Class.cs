@@ -1634,7 +1634,6 @@ namespace pipeline_for_miRNA_identification
             string Chromosome = line1.Split(' ')[0];
             sr1.Close();
 
-            int range = Longest_miRNA_Length;
 
 
             StreamReader sr2 = new StreamReader(PlusCutSite_SavePath);
@@ -1651,7 +1650,7 @@ namespace pipeline_for_miRNA_identification
                     // Window A spans [site - Longest_miRNA_Length, site + 30], and window B spans
                     // [site - 30, site + Longest_miRNA_Length]. For example, site 5000 with length
                     // 150 gives 4850-5030 and 4970-5150.
-                    start = centre - range;
+                    start = centre - Longest_miRNA_Length;
                     end = centre + 30;
                     // Only the start is clamped to 1. An end past the chromosome end gives a
                     // shorter fragment.
@@ -1672,7 +1671,7 @@ namespace pipeline_for_miRNA_identification
                     {
                         start = 1;
                     }
-                    end = centre + range;
+                    end = centre + Longest_miRNA_Length;
 
                     string outline2 = Chromosome + "(" + start.ToString() + "-" + end.ToString() + ")_CutIn5p_" + str;
                     string seq2 = Cut_Genome_Frangment(Chromosome_path, start, end);
@@ -1697,7 +1696,7 @@ namespace pipeline_for_miRNA_identification
                     int start = 0;
                     int end = 0;
 
-                    start = centre - range;
+                    start = centre - Longest_miRNA_Length;
                     end = centre + 30;
                     if (!(start > 0))
                     {
@@ -1719,7 +1718,7 @@ namespace pipeline_for_miRNA_identification
                     {
                         start = 1;
                     }
-                    end = centre + range;
+                    end = centre + Longest_miRNA_Length;
 
 
                     string outline2 = Chromosome + "(" + end.ToString() + "-" + start.ToString() + ")_minus_CutIn3p_" + str;
@@ -1822,7 +1821,6 @@ namespace pipeline_for_miRNA_identification
                 }
             }
             sr1.Close();
-            int count1 = 0;
 
             foreach (KeyValuePair<string, string> kvp1 in premiRNA_Dic)
             {
@@ -1873,11 +1871,9 @@ namespace pipeline_for_miRNA_identification
                 sr2.Close();
                 if (result1.MatchList.Count > 0)
                 {
-                    count1++;
                     StreamWriter sw1;
 
-                    string fileName = string.Empty;
-                    fileName = result1.Intron_Name;
+                    string fileName = result1.Intron_Name;
 
                     string path1 = ResultFold + "\\" + fileName + ".txt";
                     sw1 = new StreamWriter(path1);
@@ -1888,9 +1884,8 @@ namespace pipeline_for_miRNA_identification
                     sw1.WriteLine(result1.Intron_seq);
                     sw1.WriteLine();
                     sw1.WriteLine("GSM\tHTS_Seq\tHTS_Count\tMatchSite");
-                    foreach (MatchInfor infor in result1.MatchList)
+                    foreach (MatchInfor inform3 in result1.MatchList)
                     {
-                        MatchInfor inform3 = infor;
                         sw1.WriteLine(inform3.HTS_GSM + "\t" + inform3.HTS_Seq + "\t" + inform3.HTS_Count + "\t" + inform3.MatchSite.ToString());
                     }
 
@@ -1917,7 +1912,6 @@ namespace pipeline_for_miRNA_identification
                 }
             }
             sr1.Close();
-            count1 = 0;
 
             foreach (KeyValuePair<string, string> kvp1 in premiRNA_Dic)
             {
@@ -1966,11 +1960,9 @@ namespace pipeline_for_miRNA_identification
                 sr2.Close();
                 if (result1.MatchList.Count > 0)
                 {
-                    count1++;
                     StreamWriter sw1;
 
-                    string fileName = string.Empty;
-                    fileName = result1.Intron_Name;
+                    string fileName = result1.Intron_Name;
 
                     string path1 = ResultFold + "\\" + fileName + ".txt";
                     sw1 = new StreamWriter(path1);
@@ -1978,9 +1970,8 @@ namespace pipeline_for_miRNA_identification
                     sw1.WriteLine(result1.Intron_seq);
                     sw1.WriteLine();
                     sw1.WriteLine("GSM\tHTS_Seq\tHTS_Count\tMatchSite");
-                    foreach (MatchInfor infor in result1.MatchList)
+                    foreach (MatchInfor inform3 in result1.MatchList)
                     {
-                        MatchInfor inform3 = infor;
                         sw1.WriteLine(inform3.HTS_GSM + "\t" + inform3.HTS_Seq + "\t" + inform3.HTS_Count + "\t" + inform3.MatchSite.ToString());
                     }
                     sw1.Close();
@@ -1997,12 +1988,10 @@ namespace pipeline_for_miRNA_identification
             // Writes and runs a batch file in the precursor file's folder that pipes the precursor
             // file into RNAfold with -noPS, then waits for it to exit.
             string InputPath = premiRNAs_plus_SavePath;
-            string OutputPath = SecondStruResult_plus_path;
             #region
             string[] tempLocArray = InputPath.Split('\\');
             string fileName = tempLocArray[tempLocArray.Length - 1];
             string folderPath = string.Empty;
-            string FinalLocPath = string.Empty;
             string FinalScriptPath = string.Empty;
             // The folder is rebuilt by splitting on '\\', so the paths must use backslashes.
             for (int i = 0; i < tempLocArray.Length - 1; i++)
@@ -2010,7 +1999,6 @@ namespace pipeline_for_miRNA_identification
                 if (i == 0)
                 {
                     folderPath = tempLocArray[i];
-                    FinalLocPath = tempLocArray[i];
                 }
                 else
                 {
@@ -2046,19 +2034,16 @@ namespace pipeline_for_miRNA_identification
         public void RNAFold_Analysis_minus()
         {
             string InputPath = premiRNAs_minus_SavePath;
-            string OutputPath = SecondStruResult_minus_path;
             #region
             string[] tempLocArray = InputPath.Split('\\');
             string fileName = tempLocArray[tempLocArray.Length - 1];
             string folderPath = string.Empty;
-            string FinalLocPath = string.Empty;
             string FinalScriptPath = string.Empty;
             for (int i = 0; i < tempLocArray.Length - 1; i++)
             {
                 if (i == 0)
                 {
                     folderPath = tempLocArray[i];
-                    FinalLocPath = tempLocArray[i];
                 }
                 else
                 {
@@ -2104,14 +2089,13 @@ namespace pipeline_for_miRNA_identification
                 string line1 = sr1.ReadLine();
                 if (line1.Contains(">"))
                 {
-                    string line11 = line1;
                     string line12 = sr1.ReadLine();
                     string line13 = sr1.ReadLine();
                     // range1 is the first coordinate in the header and cutsiteLoc1 is the cut
                     // site. Each record is three lines: header, sequence and structure, with the
                     // structure line possibly followed by an energy.
-                    int range1 = int.Parse(line11.Split('(')[1].Split('-')[0]);
-                    int cutsiteLoc1 = int.Parse(line11.Substring(line11.LastIndexOf('_') + 1));
+                    int range1 = int.Parse(line1.Split('(')[1].Split('-')[0]);
+                    int cutsiteLoc1 = int.Parse(line1.Substring(line1.LastIndexOf('_') + 1));
                     string region1 = string.Empty;
                     string region2 = string.Empty;
                     if (!(cutsiteLoc1 - 4 < 0))
@@ -2141,12 +2125,11 @@ namespace pipeline_for_miRNA_identification
                     double count12 = 0;
                     foreach (char c1 in region1)
                     {
-                        char c11 = c1;
-                        if (c11 == '(')
+                        if (c1 == '(')
                         {
                             count12++;
                         }
-                        if (c11 == ')')
+                        if (c1 == ')')
                         {
                             count11++;
                         }
@@ -2164,10 +2147,9 @@ namespace pipeline_for_miRNA_identification
                     bool flag2 = false;
                     foreach (char c1 in region2)
                     {
-                        char c11 = c1;
-                        if (c11 == '(')
+                        if (c1 == '(')
                             count12++;
-                        if (c11 == ')')
+                        if (c1 == ')')
                             count11++;
                     }
                     if ((count12 > region2.Length * MatchPercent && count11 == 0) || (count11 > region2.Length * MatchPercent && count12 == 0))
@@ -2179,7 +2161,7 @@ namespace pipeline_for_miRNA_identification
                     // blank line.
                     if (flag1 || flag2)
                     {
-                        sw1.WriteLine(line11);
+                        sw1.WriteLine(line1);
                         sw1.WriteLine(line12);
                         sw1.WriteLine(line13);
                     }
@@ -2200,11 +2182,10 @@ namespace pipeline_for_miRNA_identification
                 string line1 = sr1.ReadLine();
                 if (line1.Contains(">"))
                 {
-                    string line11 = line1;
                     string line12 = sr1.ReadLine();
                     string line13 = sr1.ReadLine();
-                    int range1 = int.Parse(line11.Split('(')[1].Split('-')[0]);
-                    int cutsiteLoc1 = int.Parse(line11.Substring(line11.LastIndexOf('_') + 1));
+                    int range1 = int.Parse(line1.Split('(')[1].Split('-')[0]);
+                    int cutsiteLoc1 = int.Parse(line1.Substring(line1.LastIndexOf('_') + 1));
                     string region1 = string.Empty;
                     string region2 = string.Empty;
                     // Minus headers put the larger coordinate first. For example, window
@@ -2236,12 +2217,11 @@ namespace pipeline_for_miRNA_identification
                         double count12 = 0;
                         foreach (char c1 in region1)
                         {
-                            char c11 = c1;
-                            if (c11 == '(')
+                            if (c1 == '(')
                             {
                                 count12++;
                             }
-                            if (c11 == ')')
+                            if (c1 == ')')
                             {
                                 count11++;
                             }
@@ -2256,10 +2236,9 @@ namespace pipeline_for_miRNA_identification
                         bool flag2 = false;
                         foreach (char c1 in region2)
                         {
-                            char c11 = c1;
-                            if (c11 == '(')
+                            if (c1 == '(')
                                 count12++;
-                            if (c11 == ')')
+                            if (c1 == ')')
                                 count11++;
                         }
                         if ((count12 > region2.Length * MatchPercent && count11 == 0) || (count11 > region2.Length * MatchPercent && count12 == 0))
@@ -2269,7 +2248,7 @@ namespace pipeline_for_miRNA_identification
 
                         if (flag1 || flag2)
                         {
-                            sw1.WriteLine(line11);
+                            sw1.WriteLine(line1);
                             sw1.WriteLine(line12);
                             sw1.WriteLine(line13);
                         }
@@ -2301,19 +2280,18 @@ namespace pipeline_for_miRNA_identification
                 string line1 = sr1.ReadLine();
                 if (line1.Contains(">"))
                 {
-                    string line11 = line1;
                     string line2 = sr1.ReadLine().Trim();
                     string line3 = sr1.ReadLine().Trim();
-                    sw1.WriteLine(line11);
-                    int start = int.Parse(line11.Split('(')[1].Split(')')[0].Split('-')[0]);
-                    int end = int.Parse(line11.Split('(')[1].Split(')')[0].Split('-')[1]);
-                    int CutsiteLoc = int.Parse(line11.Substring(line11.LastIndexOf('_') + 1));
+                    sw1.WriteLine(line1);
+                    int start = int.Parse(line1.Split('(')[1].Split(')')[0].Split('-')[0]);
+                    int end = int.Parse(line1.Split('(')[1].Split(')')[0].Split('-')[1]);
+                    int CutsiteLoc = int.Parse(line1.Substring(line1.LastIndexOf('_') + 1));
                     // This is the 0-based index of the cut inside the window. For example, 5000 -
                     // 4850 = 150.
                     int relaCutSite = CutsiteLoc - start;
                     sw1.WriteLine("RelateCutSite:" + relaCutSite.ToString());
 
-                    if (line11.Contains("CutIn5p"))
+                    if (line1.Contains("CutIn5p"))
                     {
                         string cutOut1 = string.Empty;
                         // Slice A starts 3 before the cut and holds up to 27 characters, for
@@ -2337,8 +2315,7 @@ namespace pipeline_for_miRNA_identification
                         }
                         else
                         {
-                            int length1 = CutsiteLoc - start;
-                            cutOut1 = line2.Substring(0, 24 + length1);
+                            cutOut1 = line2.Substring(0, 24 + relaCutSite);
                             string miRNAstar1 = FindmiRNAstar(line2, line3, cutOut1);
                             int loc1_start = line2.IndexOf(cutOut1);
                             int loc1_end = loc1_start + cutOut1.Length - 1;
@@ -2360,8 +2337,7 @@ namespace pipeline_for_miRNA_identification
                         }
                         else
                         {
-                            int length1 = CutsiteLoc - start;
-                            cutOut1 = line2.Substring(0, length1 + 3);
+                            cutOut1 = line2.Substring(0, relaCutSite + 3);
                             string miRNAstar1 = FindmiRNAstar(line2, line3, cutOut1);
                             int loc1_start = line2.IndexOf(cutOut1);
                             int loc1_end = loc1_start + cutOut1.Length - 1;
@@ -2416,19 +2392,18 @@ namespace pipeline_for_miRNA_identification
                 string line1 = sr1.ReadLine();
                 if (line1.Contains(">"))
                 {
-                    string line11 = line1;
                     string line2 = sr1.ReadLine().Trim();
                     string line3 = sr1.ReadLine().Trim();
-                    sw1.WriteLine(line11);
-                    int start = int.Parse(line11.Split('(')[1].Split(')')[0].Split('-')[0]);
-                    int end = int.Parse(line11.Split('(')[1].Split(')')[0].Split('-')[1]);
-                    int CutsiteLoc = int.Parse(line11.Substring(line11.LastIndexOf('_') + 1));
+                    sw1.WriteLine(line1);
+                    int start = int.Parse(line1.Split('(')[1].Split(')')[0].Split('-')[0]);
+                    int end = int.Parse(line1.Split('(')[1].Split(')')[0].Split('-')[1]);
+                    int CutsiteLoc = int.Parse(line1.Substring(line1.LastIndexOf('_') + 1));
                     // Minus uses the larger header coordinate minus the cut plus 1. For example,
                     // 5030 - 5000 + 1 = 31.
                     int relaCutSite = start - CutsiteLoc + 1;
                     sw1.WriteLine("RelateCutSite:" + relaCutSite.ToString());
 
-                    if (line11.Contains("CutIn5p"))
+                    if (line1.Contains("CutIn5p"))
                     {
                         string cutOut1 = string.Empty;
                         if (!(relaCutSite < 3))
@@ -2447,8 +2422,7 @@ namespace pipeline_for_miRNA_identification
                         }
                         else
                         {
-                            int length1 = relaCutSite;
-                            cutOut1 = line2.Substring(0, 24 + length1);
+                            cutOut1 = line2.Substring(0, 24 + relaCutSite);
                             string miRNAstar1 = FindmiRNAstar(line2, line3, cutOut1);
                             int loc1_start = line2.IndexOf(cutOut1);
                             int loc1_end = loc1_start + cutOut1.Length - 1;
@@ -2468,8 +2442,7 @@ namespace pipeline_for_miRNA_identification
                         }
                         else
                         {
-                            int length1 = relaCutSite;
-                            cutOut1 = line2.Substring(0, length1 + 3);
+                            cutOut1 = line2.Substring(0, relaCutSite + 3);
                             string miRNAstar1 = FindmiRNAstar(line2, line3, cutOut1);
                             int loc1_start = line2.IndexOf(cutOut1);
                             int loc1_end = loc1_start + cutOut1.Length - 1;
@@ -2675,9 +2648,7 @@ namespace pipeline_for_miRNA_identification
                     }
                 }
 
-                string output11 = string.Empty;
-                output11 = miRNAstar_start1.ToString() + "-" + miRNAstar_end1.ToString();
-                return output11;
+                return miRNAstar_start1.ToString() + "-" + miRNAstar_end1.ToString();
             }
             else
             {
@@ -2767,9 +2738,7 @@ namespace pipeline_for_miRNA_identification
                     }
                 }
 
-                string output11 = string.Empty;
-                output11 = miRNAstar_start1.ToString() + "-" + miRNAstar_end1.ToString();
-                return output11;
+                return miRNAstar_start1.ToString() + "-" + miRNAstar_end1.ToString();
             }
 
 
@@ -2830,8 +2799,7 @@ namespace pipeline_for_miRNA_identification
             {
                 record_id = id.Substring(1).Trim();
             }
-            string fold1 = sRNA1_match_premiRNA_Fold_path;
-            DirectoryInfo folder1 = new DirectoryInfo(fold1);
+            DirectoryInfo folder1 = new DirectoryInfo(sRNA1_match_premiRNA_Fold_path);
             foreach (FileInfo fil1 in folder1.GetFiles())
             {
                 if (fil1.Name == record_id + ".txt")
@@ -3726,7 +3694,6 @@ namespace pipeline_for_miRNA_identification
 
                     if (miRNASecondStru.Contains("("))
                     {
-                        int smallest1 = 0;
                         // 5' arm: extend the start left by up to 5 positions over '(' or '.',
                         // stopping at a ')'. For example, with the sequence at index 20 and
                         // indices 15-19 unpaired or '(', the start moves to 15.
