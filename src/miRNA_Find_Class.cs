@@ -3422,7 +3422,7 @@ namespace pipeline_for_miRNA_identification
 
                             if (miRNAstarSeq_count != "-")
                             {
-                                string miRNAstarMatchEnd = (int.Parse(miRNAsearchStart) + miRNA.Length - 1).ToString();
+                                string miRNAMatchEnd = (int.Parse(miRNAsearchStart) + miRNA.Length - 1).ToString();
                                 // The star span is rebuilt 1-based from the first occurrence of
                                 // the chosen read, which may differ in length from the predicted
                                 // arm.
@@ -3430,7 +3430,7 @@ namespace pipeline_for_miRNA_identification
                                 string miRNAstarEnd1 = "" + (int.Parse(miRNAstarStart1) + miRNAstarSeq_count.Split('_')[0].Length - 1);
 
                                 int miRNASite1 = int.Parse(miRNAsearchStart);
-                                int miRNASite2 = int.Parse(miRNAstarMatchEnd);
+                                int miRNASite2 = int.Parse(miRNAMatchEnd);
                                 int miRNASite3 = int.Parse(miRNAstarStart1);
                                 int miRNASite4 = int.Parse(miRNAstarEnd1);
                                 int RelatiCutSite2 = int.Parse(RelativeCutSite);
@@ -3440,7 +3440,7 @@ namespace pipeline_for_miRNA_identification
                                 // 148| = 3.
                                 if (Math.Abs(RelatiCutSite2 - miRNASite1) <= 3 || Math.Abs(RelatiCutSite2 - miRNASite2) <= 3 || Math.Abs(RelatiCutSite2 - miRNASite3) <= 3 || Math.Abs(RelatiCutSite2 - miRNASite4) <= 3)
                                 {
-                                    sw1.WriteLine(">" + id + "\t" + miRNA + "_" + count + "\t" + miRNAsearchStart + "-" + miRNAstarMatchEnd + "\t" + miRNAstarSeq_count + "\t" + miRNAstarStart1 + "-" + miRNAstarEnd1 + "\t" + RelativeCutSite);
+                                    sw1.WriteLine(">" + id + "\t" + miRNA + "_" + count + "\t" + miRNAsearchStart + "-" + miRNAMatchEnd + "\t" + miRNAstarSeq_count + "\t" + miRNAstarStart1 + "-" + miRNAstarEnd1 + "\t" + RelativeCutSite);
                                     sw1.WriteLine(premiRNA);
                                     sw1.WriteLine(SecondStru);
                                     sw1.WriteLine();
@@ -3491,12 +3491,12 @@ namespace pipeline_for_miRNA_identification
 
                             if (miRNAstarSeq_count != "-")
                             {
-                                string miRNAstarMatchEnd = (int.Parse(miRNAsearchStart) + miRNA.Length - 1).ToString();
+                                string miRNAMatchEnd = (int.Parse(miRNAsearchStart) + miRNA.Length - 1).ToString();
                                 string miRNAstarStart1 = premiRNA.IndexOf(miRNAstarSeq_count.Split('_')[0]) + 1 + "";
                                 string miRNAstarEnd1 = "" + (int.Parse(miRNAstarStart1) + miRNAstarSeq_count.Split('_')[0].Length - 1);
 
                                 int miRNASite1 = int.Parse(miRNAsearchStart);
-                                int miRNASite2 = int.Parse(miRNAstarMatchEnd);
+                                int miRNASite2 = int.Parse(miRNAMatchEnd);
                                 int miRNASite3 = int.Parse(miRNAstarStart1);
                                 int miRNASite4 = int.Parse(miRNAstarEnd1);
 
@@ -3507,7 +3507,7 @@ namespace pipeline_for_miRNA_identification
 
                                 if (Math.Abs(RelatiCutSite2 - miRNASite1) <= 3 || Math.Abs(RelatiCutSite2 - miRNASite2) <= 3 || Math.Abs(RelatiCutSite2 - miRNASite3) <= 3 || Math.Abs(RelatiCutSite2 - miRNASite4) <= 3)
                                 {
-                                    sw1.WriteLine(">" + id + "\t" + miRNA + "_" + count + "\t" + miRNAsearchStart + "-" + miRNAstarMatchEnd + "\t" + miRNAstarSeq_count + "\t" + miRNAstarStart1 + "-" + miRNAstarEnd1 + "\t" + RelativeCutSite);
+                                    sw1.WriteLine(">" + id + "\t" + miRNA + "_" + count + "\t" + miRNAsearchStart + "-" + miRNAMatchEnd + "\t" + miRNAstarSeq_count + "\t" + miRNAstarStart1 + "-" + miRNAstarEnd1 + "\t" + RelativeCutSite);
                                     sw1.WriteLine(premiRNA);
                                     sw1.WriteLine(SecondStru);
                                     sw1.WriteLine();
@@ -3842,12 +3842,12 @@ namespace pipeline_for_miRNA_identification
                     {
                         // 3' arm: extend the end right by up to 5 positions over ')' or '.', then
                         // move back to the last ')' so the precursor ends on a paired base.
-                        int pairCount2 = miRNA_end_final;
+                        int miRNA_end = miRNA_end_final;
                         for (int i = miRNA_end_final + 1; i < line22.Length; i++)
                         {
                             if (line22[i] == ')' || line22[i] == '.')
                             {
-                                if ((miRNA_end_final - pairCount2 + 1) <= 5)
+                                if ((miRNA_end_final - miRNA_end + 1) <= 5)
                                 {
                                     miRNA_end_final = i;
                                 }
@@ -3862,7 +3862,7 @@ namespace pipeline_for_miRNA_identification
                             }
                         }
 
-                        for (int i = miRNA_end_final; i >= pairCount2; i--)
+                        for (int i = miRNA_end_final; i >= miRNA_end; i--)
                         {
                             if (line22[i] == ')')
                             {
@@ -3879,7 +3879,7 @@ namespace pipeline_for_miRNA_identification
                                 pairCount1++;
                             }
                         }
-                        int pairCount22 = 0;
+                        int pairCount2 = 0;
                         // Counts closes from the end and opens to the left. The start is the first
                         // '(' at which the two counts are equal.
                         for (int i = miRNA_start_final - 1; i >= 0; i--)
@@ -3890,8 +3890,8 @@ namespace pipeline_for_miRNA_identification
                             }
                             else if (line22[i] == '(')
                             {
-                                pairCount22++;
-                                if (pairCount1 == pairCount22)
+                                pairCount2++;
+                                if (pairCount1 == pairCount2)
                                 {
                                     miRNA_start_final = i;
                                     break;
